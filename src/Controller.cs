@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A GameObject can carry only one Controller component.
+/// </summary>
+[DisallowMultipleComponent]
+public class Controller : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Defines no members, so attaching it adds no behaviour.
+/// </summary>
+public class ParseController : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SceneLoader
+{
+	public static void Load(string scene)
+	{
+		Application.LoadLevelAsync(scene);
+	}
+}
