@@ -20,6 +20,7 @@ public class CryptUtil
 		rijndael.Padding			= PaddingMode.PKCS7;
 		rijndael.Mode				= CipherMode.CBC;
 		rijndael.Key				= Encoding.UTF8.GetBytes(AES_KEY);
+		rijndael.IV					= Encoding.UTF8.GetBytes(AES_IV);
 		ICryptoTransform encryptor	= rijndael.CreateEncryptor();
 
 		MemoryStream encryptStream	= new MemoryStream();
@@ -45,6 +46,7 @@ public class CryptUtil
 		rijndael.Padding			= PaddingMode.PKCS7;
 		rijndael.Mode				= CipherMode.CBC;
 		rijndael.Key				= Encoding.UTF8.GetBytes(AES_KEY);
+		rijndael.IV					= Encoding.UTF8.GetBytes(AES_IV);
 		ICryptoTransform decryptor	= rijndael.CreateDecryptor();
 
 		byte[] encrypted			= Convert.FromBase64String(cryptText);
@@ -52,9 +54,13 @@ public class CryptUtil
 		MemoryStream encryptStream	= new MemoryStream(encrypted);
 		
 		CryptoStream csDecrypt		= new CryptoStream(encryptStream, decryptor, CryptoStreamMode.Read);
-		csDecrypt.Read(decrypted, 0, decrypted.Length);
+		int length = 0;
+		int read;
+		while ((read = csDecrypt.Read(decrypted, length, decrypted.Length - length)) > 0) {
+			length += read;
+		}
 
 		// リターン
-		return Encoding.UTF8.GetString(decrypted);
+		return Encoding.UTF8.GetString(decrypted, 0, length);
 	}
 }

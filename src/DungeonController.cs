@@ -121,7 +121,7 @@ public class DungeonController : RootController
 		if (isInit) {
 			RoomModel model = dungeonFloor.GetCurrentRoomModel ();
 
-			if (model.type == RoomType.ID) {
+			if (model.type == RoomType.EVENT) {
 				// A positive nextLoadPage, set by a Move with a numeric id, overrides the room's
 				// own param; -1 means use the room model.
 				int id = 0 < nextLoadPage ? nextLoadPage : model.param;
@@ -609,7 +609,7 @@ public class DungeonController : RootController
 
 		HttpConnection connection = new HttpConnection ();
 		connection.SetOnSuccessCallback ((string contents) => {
-			if(ResponseModel.Parse(contents) == ResponseType.SUCCESS) {
+			if(ResponseModel.Parse(contents) == ResponseType.OK) {
 				JSONObject json = new JSONObject (contents);
 				UserPlayerResponseModel model = UserPlayerResponseModel.Parse (json.GetField ("user.player"));
 				UserPlayerResponseModel.Save (model);
@@ -656,7 +656,7 @@ public class DungeonController : RootController
 
 		HttpConnection connection = new HttpConnection ();
 		connection.SetOnSuccessCallback ((string contents) => {
-			if(ResponseModel.Parse(contents) == ResponseType.SUCCESS) {
+			if(ResponseModel.Parse(contents) == ResponseType.OK) {
 				JSONObject json = new JSONObject (contents);
 
 				FloorResponseModel nextFloor = FloorResponseModel.Parse (json.GetField ("floor"));

@@ -87,7 +87,7 @@ public class TitleController : RootController
 			
 			
 			ResponseType responseType = ResponseModel.Parse(contents);
-			if (responseType != ResponseType.Success) {	// サーバー側で失敗
+			if (responseType != ResponseType.OK) {	// サーバー側で失敗
 				errorDialog.Init(responseType);
 				return;
 			}
@@ -132,7 +132,7 @@ public class TitleController : RootController
 			
 			ResponseType responseType = ResponseModel.Parse(contents);
 			
-			if (responseType != ResponseType.Success) {	// サーバー側で失敗
+			if (responseType != ResponseType.OK) {	// サーバー側で失敗
 				errorDialog.Init(responseType);
 				return;
 			}
@@ -171,7 +171,7 @@ public class TitleController : RootController
 			
 			ResponseType responseType = ResponseModel.Parse(contents);
 			
-			if (responseType != ResponseType.Success) {	// サーバー側で失敗
+			if (responseType != ResponseType.OK) {	// サーバー側で失敗
 				errorDialog.Init(responseType);
 				return;
 			}

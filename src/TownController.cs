@@ -187,7 +187,7 @@ public class TownController : RootController
 			
 			ResponseType responseType = ResponseModel.Parse(contents);
 			
-			if (responseType != ResponseType.Success) {	// サーバー側で失敗
+			if (responseType != ResponseType.OK) {	// サーバー側で失敗
 				loading.Quit ();
 				errorDialog.Init(responseType);
 				return;
@@ -227,7 +227,7 @@ public class TownController : RootController
 			loading.Quit ();
 			
 			ResponseType responseType = ResponseModel.Parse(contents);
-			if (responseType != ResponseType.Success) {	// サーバー側で失敗
+			if (responseType != ResponseType.OK) {	// サーバー側で失敗
 				errorDialog.Init(responseType);
 				return;
 			}

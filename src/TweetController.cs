@@ -52,7 +52,7 @@ public class TweetController : MonoBehaviour {
 		conn.SetOnSuccessCallback(delegate(string contents) {
 			
 			ResponseType responseType = ResponseModel.Parse(contents);
-			if (responseType == ResponseType.Success) {
+			if (responseType == ResponseType.OK) {
 
 				TownMessageResponseModel town = TownMessageResponseModel.Create(new JSONObject(contents));
 				
