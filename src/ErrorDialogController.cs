@@ -51,8 +51,8 @@ public class ErrorDialogController : Controller
 		iTween.ScaleTo(window.gameObject, iTween.Hash (
 			"x", 1f, "y", 1f, "islocal", true, "time", 0.2f, "easeType", "easeOutBack"));
 		
-		// A new listener is added on every Init, so repeated shows call OnClick more than once per
-		// press.
+		// Only this show's listener stays, so one press calls OnClick once.
+		okButton.onClick.RemoveAllListeners();
 		okButton.onClick.AddListener(() => {
 			OnClick ();
 		});

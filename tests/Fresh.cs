@@ -1,10 +1,16 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts from an empty save folder of its own process.</summary>
+/// <summary>
+/// Each test starts from an empty save folder of its own process, with the host's scenes and the
+/// game server stand-in, and runs commands as the host takes them from a player.
+/// </summary>
 public abstract class Fresh
 {
 	protected static readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
@@ -15,5 +21,41 @@ public abstract class Fresh
 			Directory.Delete(dataPath, true);
 		}
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
+		Host.Start();
+		SceneRunner.errors.Clear();
+		SceneRunner.quit = false;
+		CastleController.story = 0;
+	}
+
+	/// <summary>A host command; the game's code must not have thrown.</summary>
+	protected static string Run(string command)
+	{
+		string screen = Host.Execute(command);
+		Assert.Empty(SceneRunner.errors);
+		return screen;
+	}
+
+	/// <summary>The first component of type T in the scene, active or not.</summary>
+	protected static T Find<T>()
+	{
+		return SceneRunner.Objects.SelectMany(o => o.GetComponents<T>()).FirstOrDefault();
+	}
+
+	protected static GameObject Object(string name)
+	{
+		return SceneRunner.Objects.First(o => o.name == name);
+	}
+
+	protected static object Call(object target, string method, params object[] args)
+	{
+		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+	}
+
+	/// <summary>A new guest account, registered from the title screen as the terms dialog does.</summary>
+	protected static AccountModel Register()
+	{
+		Run("load Title");
+		Run("TitleController.OnUserRegister");
+		return AccountModel.Load();
 	}
 }

@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TitleTests : Fresh
+{
+	[Fact]
+	public void StartStopsAtTheGenuineCheck()
+	{
+		AccountModel.Save(AccountModel.Create(1, "nopass"));
+		string screen = Run("TitleController.OnStart");
+
+		Assert.StartsWith("[Title]", screen);
+		Assert.DoesNotContain("通信中", screen);
+		Assert.False(Object("Term").activeSelf);
+	}
+
+	[Fact]
+	public void BehindTheCheckTheTermsOpenAndLoginGoesToTown()
+	{
+		Run("load Title");
+		Find<UITermController>().Init(Find<TitleController>());
+		Assert.Contains("AgreeButton: 同意してはじめる", Run("click TermButton"));
+
+		AccountModel account = Register();
+		Run("load Title");
+		Call(Find<TitleController>(), "login", account);
+		Run("wait 0");
+		Assert.Equal("Town", SceneRunner.sceneName);
+		Assert.Equal(account.playerId, UserPlayerResponseModel.Load().userId);
+
+		Run("load Title");
+		Call(Find<TitleController>(), "login", AccountModel.Create(account.playerId, "wrong"));
+		string screen = Run("wait 0");
+		Assert.StartsWith("[Title]", screen);
+		Assert.Contains("ErrorTitle: ＊エラー＊", screen);
+	}
+
+	[Fact]
+	public void AgreeingRegistersAndSavesTheAccount()
+	{
+		Run("load Title");
+		Find<UITermController>().Init(Find<TitleController>());
+		Run("click AgreeButton");
+
+		AccountModel account = AccountModel.Load();
+		Assert.Equal("Castle", SceneRunner.sceneName);
+		Assert.Equal(8, account.password.Length);
+		Assert.Equal(account.playerId, UserPlayerResponseModel.Load().userId);
+		Assert.Equal(3, UserPlayerResponseModel.Load().stamina);
+		Assert.DoesNotContain(account.password, File.ReadAllText(Directory.GetFiles(dataPath).Single()));
+	}
+
+	[Fact]
+	public void AccountTakeoverFindsTheOtherAccountOrFails()
+	{
+		AccountModel other = Register();
+		AccountModel mine = Register();
+		DungeonPlayerModel.Save(new DungeonPlayerModel());
+		Run("load Title");
+
+		Assert.Contains("AccountCurrent: ID：" + mine.playerId + "\n    Password：" + mine.password, Run("click AccountButton"));
+		Run("type AccountId " + other.playerId);
+		Run("type AccountPassword " + other.password);
+		string screen = Run("click AccountCheck");
+		Assert.Contains("ErrorTitle: ＊引き継ぎ完了＊", screen);
+		Assert.DoesNotContain("AccountCheck", screen);
+		Assert.Equal(other.password, AccountModel.Load().password);
+		Assert.Null(DungeonPlayerModel.Load());
+
+		Run("click ErrorOK");
+		Run("click AccountButton");
+		Run("type AccountId " + mine.playerId);
+		Run("type AccountPassword wrong");
+		Assert.Contains("ErrorTitle: ＊引き継ぎ失敗＊", Run("click AccountCheck"));
+		Run("click ErrorOK");
+		Run("type AccountId");
+		Assert.Contains("ErrorTitle: ＊引き継ぎ失敗＊", Run("click AccountCheck"));
+		Assert.Equal(other.password, AccountModel.Load().password);
+	}
+
+	[Fact]
+	public void ErrorDialogHidesOrQuitsOncePerPress()
+	{
+		Run("load Title");
+		ErrorDialogController dialog = Find<ErrorDialogController>();
+		dialog.Init();
+		dialog.Init();
+		dialog.Init(ResponseType.FAIL);
+		StringWriter log = new StringWriter();
+		TextWriter stderr = Console.Error;
+		Console.SetError(log);
+		try {
+			Run("click ErrorOK");
+		} finally {
+			Console.SetError(stderr);
+		}
+		Assert.Single(log.ToString().Split('\n'), l => l == "ErrorDialogController.OnClick()");
+		Assert.False(dialog.gameObject.activeSelf);
+		Assert.False(SceneRunner.quit);
+
+		foreach ((ResponseType type, string title) in new[] { (ResponseType.MAINTENANCE, "＊メンテナンス＊"), (ResponseType.VERSION_UP, "＊バージョンアップ＊") }) {
+			SceneRunner.quit = false;
+			dialog.Init(type);
+			Assert.Contains("ErrorTitle: " + title, Run("wait 0"));
+			Run("click ErrorOK");
+			Assert.True(SceneRunner.quit);
+		}
+	}
+
+	[Fact]
+	public void LoadingShowsWhileARequestIsInFlight()
+	{
+		Run("load Title");
+		Find<TitleController>().OnUserCheck(0, string.Empty);
+		Assert.True(Object("Loading").activeSelf);
+		Assert.DoesNotContain("通信中", Run("wait 0"));
+	}
+}
