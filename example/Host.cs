@@ -60,8 +60,27 @@ public static class Host
 			answer = call(words[0], rest);
 			break;
 		}
-		SceneRunner.Settle();
+		settle();
 		return answer + Screen();
+	}
+
+	/// <summary>
+	/// Runs frames until nothing is pending and every coroutine has ended, or the screen has stayed the
+	/// same for a second while some wait longer (at most a minute).
+	/// </summary>
+	static void settle()
+	{
+		string last = Screen();
+		float stable = 0f;
+		for (float end = Time.time + 60f; Time.time < end && !SceneRunner.quit; ) {
+			SceneRunner.Frame();
+			string now = Screen();
+			stable = now == last ? stable + Time.deltaTime : 0f;
+			last = now;
+			if (!SceneRunner.busy && (SceneRunner.coroutines == 0 || 1f <= stable)) {
+				return;
+			}
+		}
 	}
 
 	static System.Collections.Generic.IEnumerable<T> Active<T>()
@@ -104,7 +123,7 @@ public static class Host
 					: image != null && image.enabled && image.sprite != null ? "<" + image.sprite.name + ">"
 					: field != null ? "[" + field.text + "]" : null;
 				if (shown != null) {
-					screen.Append(o.name).Append(": ").Append(shown.Replace("\n", "\n    ")).Append('\n');
+					screen.Append(o.name).Append(": ").Append(shown.TrimEnd('\n').Replace("\n", "\n    ")).Append('\n');
 				}
 			}
 		}

@@ -14,6 +14,8 @@ public static class Scenes
 	public static void Register()
 	{
 		SceneRunner.Register("Title", Title);
+		SceneRunner.Register("Castle", Castle);
+		SceneRunner.Register("Town", Town);
 	}
 
 	static GameObject Node(string name, GameObject parent = null, bool active = true)
@@ -95,5 +97,77 @@ public static class Scenes
 
 		Wire(title, ("account", account), ("term", term));
 		Overlays(canvas, title);
+	}
+
+	static void Castle()
+	{
+		GameObject canvas = Node("Canvas");
+		CastleController castle = Add<CastleController>("CastleController");
+		GameObject field = Node("CastleField");
+		Text contents = Text("Story", canvas);
+		Button next = Button("NextButton", canvas, "▼", castle.OnNext);
+		Image fade = Add<Image>("Fade", canvas);
+		fade.enabled = false;
+		Wire(castle, ("next", next), ("contents", contents), ("castleField", field), ("fade", fade), ("events", Node("Events", field)));
+	}
+
+	/// <summary>A closed dialog with a text and a close button.</summary>
+	static T Dialog<T>(string name, GameObject canvas, Action<T> close) where T : Component
+	{
+		T dialog = Add<T>(name, canvas, false);
+		Button(name + "Close", dialog.gameObject, "とじる", () => close(dialog));
+		return dialog;
+	}
+
+	static void Town()
+	{
+		GameObject canvas = Node("Canvas");
+		TownController town = Add<TownController>("TownController");
+		Text gold = Text("Gold", canvas);
+		Image[] staminas = new Image[3];
+		for (int i = 0; i < staminas.Length; i++) {
+			staminas[i] = Add<Image>("Stamina" + i, canvas);
+			Text("StaminaUsed" + i, staminas[i].gameObject, "－");
+		}
+
+		Button explorer = Button("Explorer", canvas, string.Empty, null);
+		Image thumbnail = Add<Image>("Thumbnail", explorer.gameObject);
+		Text message = Text("ExplorerMessage", explorer.gameObject, "{$name}がダンジョンへの出発を待っています。");
+		Button move = Button("DungeonButton", explorer.gameObject, "ダンジョンへ出発", town.OnSelectDungeon);
+		Image offExplorer = Add<Image>("NoExplorer", canvas);
+		Text offText = Text("NoExplorerText", offExplorer.gameObject, "探索者がいません。\n召喚してください。");
+
+		Button summon = Button("SummonButton", canvas, "召喚", town.OnSelectSummon);
+		summon.gameObject.AddComponent<RandomSummonButton>();
+		Button news = Button("NewsButton", canvas, "お知らせ", town.OnSelectNews);
+		Button("StatusButton", canvas, "ステータス", town.OnSelectShop);
+		NendUnityPlugin.AD.NendAdBanner nend = Add<NendUnityPlugin.AD.NendAdBanner>("NendBanner", canvas);
+		Text("NendText", nend.gameObject, "［広告］");
+
+		UITweetDialogController[] tweets = new UITweetDialogController[2];
+		for (int i = 0; i < tweets.Length; i++) {
+			tweets[i] = Add<UITweetDialogController>("Tweet" + i, canvas, false);
+			Wire(tweets[i], ("contents", Text("TweetText" + i, tweets[i].gameObject)));
+		}
+		Wire(Add<TweetController>("TweetController"), ("tweetDialog", tweets));
+
+		UIQuestListController quests = Dialog<UIQuestListController>("QuestList", canvas, d => d.OnClose());
+		Wire(quests, ("list", Text("QuestListText", quests.gameObject)));
+		UINewsListController newsList = Dialog<UINewsListController>("NewsList", canvas, d => d.OnClose());
+		Wire(newsList, ("list", Text("NewsListText", newsList.gameObject)));
+		UIStatusController status = Dialog<UIStatusController>("Status", canvas, d => d.OnClose());
+		Wire(status, ("player", Text("StatusPlayer", status.gameObject)), ("explorer", Text("StatusExplorer", status.gameObject)));
+		UISummonDialogController summonDialog = Dialog<UISummonDialogController>("SummonDialog", canvas, d => d.OnClose());
+		Wire(summonDialog, ("town", town));
+		Text("SummonText", summonDialog.gameObject, "スタミナが3つそろっていないので、\n広告を見てから召喚します。");
+		Button("SummonOK", summonDialog.gameObject, "OK", summonDialog.OnOK);
+		Button("SummonNoWarning", summonDialog.gameObject, "次回から表示しない", summonDialog.OnNoWarning);
+
+		Wire(town, ("newsList", newsList), ("questList", quests), ("summonDialog", summonDialog),
+			("shopList", Add<UIShopListController>("ShopList", canvas, false)), ("status", status),
+			("newsButton", news), ("summonButton", summon), ("moveButton", move), ("onExplorerButton", explorer),
+			("offExplorerImage", offExplorer), ("offExplorerText", offText), ("explorerMessage", message),
+			("nend", nend), ("gold", gold), ("staminas", staminas), ("thumbnail", thumbnail));
+		Overlays(canvas, town);
 	}
 }

@@ -58,4 +58,14 @@ public abstract class Fresh
 		Run("TitleController.OnUserRegister");
 		return AccountModel.Load();
 	}
+
+	/// <summary>A new account with an explorer summoned at full stamina, back in the town.</summary>
+	protected static PlayerGetResponseModel Summon()
+	{
+		Register();
+		Run("load Town");
+		Run("click SummonButton");
+		Run("load Town");
+		return PlayerGetResponseModel.Load();
+	}
 }

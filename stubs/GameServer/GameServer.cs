@@ -108,6 +108,7 @@ namespace GameServer
 			Func<int, int> number = i => int.TryParse(arg(i), out int n) ? n : 0;
 			User user;
 			users.TryGetValue(number(1), out user);
+			bool refused = false;
 			Quest quest = quests.FirstOrDefault(q => q.id == number(2));
 			switch (path[0]) {
 			case "user.register":
@@ -116,19 +117,16 @@ namespace GameServer
 				break;
 			case "user.login":
 			case "user.check":
-				if (user == null || user.password != arg(2)) {
-					user = null;
-					if (path[0] == "user.check") {
-						return 404;
-					}
+				refused = user == null || user.password != arg(2);
+				if (refused && path[0] == "user.check") {
+					return 404;
 				}
 				break;
 			case "character.get":
-				if (user != null && 0 < user.stamina) {
+				refused = user == null || user.stamina <= 0;
+				if (!refused) {
 					user.stamina--;
 					result["character.get"] = character();
-				} else {
-					user = null;
 				}
 				break;
 			case "quest.list":
@@ -147,22 +145,21 @@ namespace GameServer
 			case "dungeon.start":
 			case "dungeon.next":
 				int floor = path[0] == "dungeon.start" ? 1 : number(3) + 1;
-				if (user == null || quest == null || quest.floors.Length < floor) {
-					user = null;
-					break;
+				refused = user == null || quest == null || quest.floors.Length < floor;
+				if (!refused) {
+					result["floor"] = this.floor(quest, floor);
 				}
-				result["floor"] = this.floor(quest, floor);
 				break;
 			case "dungeon.end":
-				if (user == null || quest == null) {
-					break;
+				refused = user == null || quest == null;
+				if (!refused) {
+					result["dungeon.result"] = end(user, quest, arg(3) == "1", form);
 				}
-				result["dungeon.result"] = end(user, quest, arg(3) == "1", form);
 				break;
 			default:
 				return 404;
 			}
-			if (user == null) {
+			if (refused) {
 				result["status"] = "ng";
 			} else if (path[0].StartsWith("user.") || path[0] == "character.get" || path[0] == "dungeon.end") {
 				result["user.player"] = new {

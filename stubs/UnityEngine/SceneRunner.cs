@@ -107,14 +107,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs frames until no request, coroutine or scene load is pending (at most maxSeconds).</summary>
-		public static void Settle(float maxSeconds = 60f)
-		{
-			float end = Time.time + maxSeconds;
-			do {
-				Frame();
-			} while ((pendingScene != null || WWW.inFlight > 0 || routines.Count > 0) && Time.time < end && !quit);
-		}
+		/// <summary>True while a request, a Start or a scene load is pending.</summary>
+		public static bool busy => pendingScene != null || WWW.inFlight > 0 || toStart();
+
+		/// <summary>How many coroutines are waiting to resume.</summary>
+		public static int coroutines => routines.Count;
 
 		public static void Wait(float seconds)
 		{
@@ -122,6 +119,11 @@ namespace UnityEngine
 			while (Time.time < end && !quit) {
 				Frame();
 			}
+		}
+
+		static bool toStart()
+		{
+			return objects.Any(o => o.activeInHierarchy && o.components.OfType<MonoBehaviour>().Any(mb => !mb.started && mb.enabled));
 		}
 
 		static bool Runs(MonoBehaviour mb)
