@@ -16,6 +16,8 @@ public static class Scenes
 		SceneRunner.Register("Title", Title);
 		SceneRunner.Register("Castle", Castle);
 		SceneRunner.Register("Town", Town);
+		SceneRunner.Register("Dungeon", () => Dungeon<DungeonController>());
+		SceneRunner.Register("DebugDungeon", DebugDungeon(2, 30, new List<int> { 1, 2, 5 }, 5));
 	}
 
 	static GameObject Node(string name, GameObject parent = null, bool active = true)
@@ -169,5 +171,78 @@ public static class Scenes
 			("offExplorerImage", offExplorer), ("offExplorerText", offText), ("explorerMessage", message),
 			("nend", nend), ("gold", gold), ("staminas", staminas), ("thumbnail", thumbnail));
 		Overlays(canvas, town);
+	}
+
+	/// <summary>Three choices of the same kind, each calling select with its place.</summary>
+	static Text[] Selects(string name, GameObject parent, Action<int> select)
+	{
+		Text[] selects = new Text[3];
+		for (int i = 0; i < selects.Length; i++) {
+			int index = i;
+			selects[i] = Button(name + i, parent, string.Empty, () => select(index)).GetComponent<Text>();
+		}
+		return selects;
+	}
+
+	static T Dungeon<T>() where T : DungeonController
+	{
+		GameObject canvas = Node("Canvas");
+		T dungeon = Add<T>("DungeonController");
+		UIHeaderController header = Add<UIHeaderController>("Header", canvas);
+		Text name = Text("Name", header.gameObject);
+		Text hp = Text("Hp", header.gameObject);
+		Text maxHp = Text("MaxHp", header.gameObject);
+		UIHeaderItemController headerItem = Add<UIHeaderItemController>("HeaderItem", header.gameObject);
+		Wire(headerItem, ("equip", Add<Image>("Equip", headerItem.gameObject)), ("full", Text("Full", headerItem.gameObject, "いっぱい")),
+			("button", Button("MenuButton", headerItem.gameObject, "メニュー", dungeon.OnMenu)));
+		Text contents = Text("Contents", canvas);
+		Text[] selects = Selects("Select", canvas, dungeon.OnSelect);
+		Image fade = Add<Image>("Fade", canvas);
+
+		DungeonBattleController battle = Add<DungeonBattleController>("Battle", canvas, false);
+		Wire(battle, ("dungeonController", dungeon), ("field", battle.gameObject), ("contents", Text("BattleContents", battle.gameObject)),
+			("selects", Selects("BattleSelect", battle.gameObject, battle.Select)));
+
+		DungeonItemContoller item = Add<DungeonItemContoller>("Item", canvas, false);
+		Image window = Add<Image>("ItemWindow", item.gameObject);
+		Wire(item, ("window", window), ("thumbnail", Add<Image>("ItemThumbnail", window.gameObject)),
+			("contents", Text("ItemContents", window.gameObject, "<color=#8f0>{$item}</color>をみつけた！\n{$message}\n\n{$name}「{$serif}！」")),
+			("type", Text("ItemType", window.gameObject)), ("next", Button("ItemNext", window.gameObject, "【つぎへ】", () => item.OnSelect(0))),
+			("dungeonController", dungeon), ("openTreasureBoxPrefab", Resources.Load<GameObject>("Prefabs/Event/OpenTreasureBox")));
+
+		UIDungeonMenuController menu = Add<UIDungeonMenuController>("Menu", canvas, false);
+		UICharacterDetailController chara = Add<UICharacterDetailController>("CharacterDetail", menu.gameObject);
+		Wire(chara, ("status", Text("DetailStatus", chara.gameObject)), ("attacks", Text("DetailAttacks", chara.gameObject)));
+		UIInventoryController inventory = Add<UIInventoryController>("Inventory", menu.gameObject);
+		Button("InventoryLeft", inventory.gameObject, "＜", inventory.OnLeft);
+		Button("InventoryRight", inventory.gameObject, "＞", inventory.OnRight);
+		UIDungeonOptionController option = Add<UIDungeonOptionController>("Option", menu.gameObject);
+		Button("OptionLeft", option.gameObject, "＜", option.OnLeft);
+		Button("Retire", option.gameObject, "リタイア", option.OnRetire);
+		Wire(menu, ("chara", chara), ("item", inventory), ("option", option));
+
+		UICommonDialogController dialog = Add<UICommonDialogController>("CommonDialog", canvas, false);
+		Image dialogWindow = Add<Image>("CommonWindow", dialog.gameObject);
+		Wire(dialog, ("window", dialogWindow), ("contents", Text("CommonContents", dialogWindow.gameObject)),
+			("closeButton", Button("CommonClose", dialogWindow.gameObject, "とじる", dialog.OnClose)));
+		Wire(inventory, ("list", Text("InventoryList", inventory.gameObject)), ("capacity", Text("InventoryCapacity", inventory.gameObject)), ("dialog", dialog));
+
+		UIQuestClearController clear = Add<UIQuestClearController>("QuestClear", canvas, false);
+		Wire(clear, ("title", Text("ClearTitle", clear.gameObject)), ("contents", Text("ClearContents", clear.gameObject)));
+		Button("ClearNext", clear.gameObject, "つぎへ", clear.OnNext);
+
+		Wire(dungeon, ("field", Node("Field")), ("eventObject", Node("EventObject")), ("name", name), ("hp", hp), ("maxHp", maxHp),
+			("contents", contents), ("selects", selects), ("fadeField", fade), ("battleState", battle), ("itemState", item),
+			("menu", menu), ("questClear", clear), ("header", header), ("headerItem", headerItem));
+		Overlays(canvas, dungeon);
+		return dungeon;
+	}
+
+	/// <summary>The debug dungeon with its inspector values: one room, the event room eventId with rand.</summary>
+	public static Action DebugDungeon(int eventId, int rand, List<int> items, int targetHp)
+	{
+		return () => Wire(Dungeon<DebugDungeonController>(), ("eventId", eventId), ("rand", rand), ("items", items), ("targetHp", targetHp),
+			("floorMock", "{\"quest_id\":1,\"floor\":1,\"width\":1,\"height\":1,\"start\":0,\"goal\":0,"
+				+ "\"rooms\":[{\"event\":\"event\",\"param\":{$param},\"rand\":{$rand}}]}"));
 	}
 }

@@ -288,8 +288,8 @@ public class DungeonController : RootController
 
 		// 最初だけ黒からフェードイン
 		if (isInit) {
-			// Alpha steps 1.0, 0.9 … 0.1 every 0.02s; the loop stops at 0.1 and never sets 0.
-			for (int i = 10; 0 < i; i--) {
+			// Alpha steps 1.0, 0.9 … 0 every 0.02s.
+			for (int i = 10; 0 <= i; i--) {
 				this.fadeField.color = new Color (0, 0, 0, 0.1f * i);
 				yield return new WaitForSeconds (SLEEP_TIME);
 			}

@@ -31,9 +31,8 @@ public class DungeonPlayerModel {
     public void Init(CharacterObject player) {
         this.items.Clear();
         this.monsters.Clear();
-        // Example: technical 3 gives room for 5 items. The MAX_INVENTORY_COUNT constant is not
-        // applied here.
-        this.inventoryCount = 2 + player.technical;
+        // Example: technical 3 gives room for 5 items, up to MAX_INVENTORY_COUNT.
+        this.inventoryCount = Mathf.Min(2 + player.technical, MAX_INVENTORY_COUNT);
         this.newItemId = 1;
         this.equipUserItemId = 0;
         // CharacterObjectの最初のHPを最大体力にしておく.

@@ -62,10 +62,35 @@ public abstract class Fresh
 	/// <summary>A new account with an explorer summoned at full stamina, back in the town.</summary>
 	protected static PlayerGetResponseModel Summon()
 	{
+		DungeonFloorModel.Delete();
 		Register();
 		Run("load Town");
 		Run("click SummonButton");
 		Run("load Town");
 		return PlayerGetResponseModel.Load();
 	}
+
+	/// <summary>A summoned explorer's new dungeon run holding items, saved as the dungeon saves it.</summary>
+	protected static DungeonPlayerModel Player(params int[] items)
+	{
+		DungeonPlayerModel player = new DungeonPlayerModel();
+		player.Init(CharacterObject.Create(Summon()));
+		foreach (int item in items) {
+			player.AddItem(item);
+		}
+		DungeonPlayerModel.Save(player);
+		return player;
+	}
+
+	/// <summary>Saves floor 1 of a quest, its rooms ("type:param:rand", row by row) as dungeon.start gives it, and enters it.</summary>
+	protected static string Enter(int quest, int width, int start, int goal, params string[] rooms)
+	{
+		DungeonFloorModel.Delete();
+		string json = string.Join(",", rooms.Select(r => r.Split(':')).Select(r => "{\"event\":\"" + r[0] + "\",\"param\":" + r[1] + ",\"rand\":" + r[2] + "}"));
+		FloorResponseModel.Save(FloorResponseModel.Parse(new JSONObject("{\"quest_id\":" + quest + ",\"floor\":1,\"width\":" + width + ",\"height\":" + rooms.Length / width
+			+ ",\"start\":" + start + ",\"goal\":" + goal + ",\"rooms\":[" + json + "]}")));
+		return Run("load Dungeon");
+	}
+
+	protected static DungeonPlayerModel Hero => Find<DungeonController>().dungeonPlayer;
 }

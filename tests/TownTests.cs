@@ -89,18 +89,20 @@ public class TownTests : Fresh
 	public void ChoosingAQuestStartsItsDungeon()
 	{
 		Summon();
-		DungeonPlayerModel.Save(new DungeonPlayerModel());
+		DungeonPlayerModel old = new DungeonPlayerModel();
+		old.AddItem(3);
+		DungeonPlayerModel.Save(old);
 		string screen = Run("click DungeonButton");
 		Assert.Contains("QuestListText: 0：はじまりの洞窟（2F）難易度1", screen);
 		Assert.DoesNotContain("NendText", screen);
 		Assert.Contains("NendText", Run("click QuestListClose"));
 
 		Run("click DungeonButton");
-		Run("UIQuestListController.OnSelect 1");
+		Assert.Contains("Contents: <color=#cff>", Run("UIQuestListController.OnSelect 1"));
 		Assert.Equal("Dungeon", SceneRunner.sceneName);
 		Assert.Equal(2, FloorResponseModel.Load().questId);
 		Assert.Equal(1, FloorResponseModel.Load().floor);
-		Assert.Null(DungeonPlayerModel.Load());
+		Assert.Empty(DungeonPlayerModel.Load().GetItems());
 	}
 
 	[Fact]

@@ -66,6 +66,7 @@ namespace UnityEngine
 	{
 		public static int Abs(int value) => Math.Abs(value);
 		public static float Min(float a, float b) => Math.Min(a, b);
+		public static int Min(int a, int b) => Math.Min(a, b);
 	}
 
 	public static class Random
