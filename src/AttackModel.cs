@@ -169,17 +169,15 @@ public class AttackModel {
             // 装備が必殺技の場合は上書き
             return equip;
         }
+        // The sum goes into a copy, so the weapon's own attack stays the same for the next roll.
+        equip = (AttackModel)equip.MemberwiseClone();
         if (equip.type == EventType.DamageTo || equip.type == EventType.HealTo) {
-            // This is a reference, not a copy, so setting serifJp here changes the equip object
-            // itself. Callers who reuse the equip model will see the changed text.
             AttackModel ret = equip;
             ret.serifJp = body.serifJp;
             return ret;
         }
         if (equip.type == EventType.DamagePlus) {
             if (body.type == EventType.DamagePlus) {
-                // Param and serifJp are written into the equip instance. The sum replaces the
-                // weapon's own param for anyone else who holds that object.
                 AttackModel ret = equip;
                 ret.param = body.param + equip.param;
                 ret.serifJp = body.serifJp;
@@ -194,11 +192,10 @@ public class AttackModel {
             }
         }
         if (equip.type == EventType.DamageMultiply) {
-            // Body DamageMultiply with equip DamageMultiply multiplies here, even though the
-            // status text shows this pair as a miss.
+            // Body DamageMultiply with equip DamageMultiply is a miss, as the status text shows it.
             if (body.type == EventType.DamagePlus || body.type == EventType.DamageMultiply) {
                 AttackModel ret = equip;
-                ret.param = body.param * equip.param;
+                ret.param = body.type == EventType.DamagePlus ? body.param * equip.param : 0;
                 ret.serifJp = body.serifJp;
                 return ret;
             }

@@ -109,9 +109,9 @@ public class DungeonBattleController : MonoBehaviour {
             // The result is not read here. The call is made once per confirmed step, before the
             // end checks.
             BattleResult result = BattleManager.GetInstance().CleanUp();
-            // End conditions are checked only after an Attack or Defense step. Damage dealt during
-            // the Option step is first checked after the following exchange.
-            if (phase == Phase.Attack || phase == Phase.Defense) {
+            // End conditions are checked after an Option, Attack or Defense step, so a monster that
+            // the opening move defeats falls at once.
+            if (phase == Phase.Option || phase == Phase.Attack || phase == Phase.Defense) {
                 // Defeat is tested before the enemy's hp. If both sides reach zero together, the
                 // player loses.
                 if (dungeonController.dungeonPlayer.GetLife() <= 0) {

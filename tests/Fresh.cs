@@ -73,8 +73,24 @@ public abstract class Fresh
 	/// <summary>A summoned explorer's new dungeon run holding items, saved as the dungeon saves it.</summary>
 	protected static DungeonPlayerModel Player(params int[] items)
 	{
+		Summon();
+		return Bag(items);
+	}
+
+	/// <summary>A new account whose explorer is of the class given, with a new dungeon run holding items.</summary>
+	protected static DungeonPlayerModel Explorer(int classId, params int[] items)
+	{
+		DungeonFloorModel.Delete();
+		Register();
+		PlayerGetResponseModel.Save(PlayerGetResponseModel.Parse(new JSONObject("{\"name_jp\":\"テスト\",\"class_id\":" + classId
+			+ ",\"class_jp\":\"\",\"class_thumbnail\":1,\"personality_id\":1,\"personality_jp\":\"\",\"rarity_id\":1,\"rarity_jp\":\"\",\"rand\":0}")));
+		return Bag(items);
+	}
+
+	static DungeonPlayerModel Bag(int[] items)
+	{
 		DungeonPlayerModel player = new DungeonPlayerModel();
-		player.Init(CharacterObject.Create(Summon()));
+		player.Init(CharacterObject.Create(PlayerGetResponseModel.Load()));
 		foreach (int item in items) {
 			player.AddItem(item);
 		}
