@@ -105,7 +105,7 @@ public class DungeonTests : Fresh
 	[Fact]
 	public void TheMenuUsesEquipsAndTrashesItemsAndRetires()
 	{
-		DungeonPlayerModel player = Player(0, 3, 2, 4, 1);
+		DungeonPlayerModel player = Explorer(2, 0, 3, 2, 4, 1);
 		player.SetLife(3);
 		DungeonPlayerModel.Save(player);
 		Enter(1, 1, 0, 0, "event:0:0");
@@ -114,7 +114,7 @@ public class DungeonTests : Fresh
 			Run("click MenuButton"));
 
 		string screen = Run("UIInventoryController.OnUse 0");
-		Assert.Contains("CommonContents: <color=#cff>" + PlayerGetResponseModel.Load().playerName + "</color>は<color=#8f0>ふしぎな薬</color>をつかった。\n    HPが", screen);
+		Assert.Contains("CommonContents: <color=#cff>テスト</color>は<color=#8f0>ふしぎな薬</color>をつかった。\n    HPが", screen);
 		Assert.Contains("Hp: 9\nMaxHp: " + (max + 1), screen);
 		Assert.Equal(4, DungeonPlayerModel.Load().GetItems().Count);
 		Run("click CommonClose");
