@@ -18,6 +18,7 @@ public static class Scenes
 		SceneRunner.Register("Town", Town);
 		SceneRunner.Register("Dungeon", () => Dungeon<DungeonController>());
 		SceneRunner.Register("DebugDungeon", DebugDungeon(2, 30, new List<int> { 1, 2, 5 }, 5));
+		SceneRunner.Register("Debug", DebugScene);
 	}
 
 	static GameObject Node(string name, GameObject parent = null, bool active = true)
@@ -244,5 +245,17 @@ public static class Scenes
 		return () => Wire(Dungeon<DebugDungeonController>(), ("eventId", eventId), ("rand", rand), ("items", items), ("targetHp", targetHp),
 			("floorMock", "{\"quest_id\":1,\"floor\":1,\"width\":1,\"height\":1,\"start\":0,\"goal\":0,"
 				+ "\"rooms\":[{\"event\":\"event\",\"param\":{$param},\"rand\":{$rand}}]}"));
+	}
+
+	static void DebugScene()
+	{
+		GameObject canvas = Node("Canvas");
+		DebugController debug = Add<DebugController>("DebugController");
+		Wire(debug, ("logText", Text("Log", canvas)));
+		DebugConnectController connect = Add<DebugConnectController>("DebugConnectController");
+		Button("SaveButton", canvas, "Save", debug.OnSave);
+		Button("LoadButton", canvas, "Load", debug.OnLoad);
+		Button("QuestListButton", canvas, "quest.list", connect.OnQuestList);
+		Button("DungeonEndButton", canvas, "dungeon.end", connect.OnDungeonEnd);
 	}
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class DebugConnectController : MonoBehaviour {
 	public void OnQuestList() {
+		ConfigObject config = ConfigObject.Load();
 		AccountModel account = AccountModel.Load();
-		// This request uses a fixed local base, not config.host.
-		string url = string.Format("{0}/quest.list/{1}", "http://localhost/jewel", account.playerId);
+		string url = string.Format("{0}/quest.list/{1}", config.host, account.playerId);
 		WWW w = new WWW(url);
 		
 		HttpConnection connection = new HttpConnection();

@@ -35,6 +35,20 @@ public abstract class Fresh
 		return screen;
 	}
 
+	/// <summary>What the game's Debug.Log writes while a command runs.</summary>
+	protected static string Logged(string command)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter stderr = Console.Error;
+		Console.SetError(log);
+		try {
+			Run(command);
+		} finally {
+			Console.SetError(stderr);
+		}
+		return log.ToString();
+	}
+
 	/// <summary>The first component of type T in the scene, active or not.</summary>
 	protected static T Find<T>()
 	{

@@ -89,15 +89,7 @@ public class TitleTests : Fresh
 		dialog.Init();
 		dialog.Init();
 		dialog.Init(ResponseType.FAIL);
-		StringWriter log = new StringWriter();
-		TextWriter stderr = Console.Error;
-		Console.SetError(log);
-		try {
-			Run("click ErrorOK");
-		} finally {
-			Console.SetError(stderr);
-		}
-		Assert.Single(log.ToString().Split('\n'), l => l == "ErrorDialogController.OnClick()");
+		Assert.Single(Logged("click ErrorOK").Split('\n'), l => l == "ErrorDialogController.OnClick()");
 		Assert.False(dialog.gameObject.activeSelf);
 		Assert.False(SceneRunner.quit);
 
