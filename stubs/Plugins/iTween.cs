@@ -8,7 +8,6 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		linear,
 		easeOutQuart,
 		easeOutBack,
 		easeOutExpo,
@@ -69,8 +68,6 @@ public class iTween : MonoBehaviour
 	static float ease(EaseType type, float p)
 	{
 		switch (type) {
-		case EaseType.linear:
-			return p;
 		case EaseType.easeOutQuart:
 			return 1f - (float)Math.Pow(1f - p, 4);
 		case EaseType.easeOutBack:
