@@ -141,6 +141,7 @@ public class BattleTests : Fresh
 
 		for (int seed = 0; seed < 12; seed++) {
 			Random.InitState(seed);
+			DungeonPlayerModel.Delete();
 			Enter(1, 1, 0, 0, "monster:1:35");
 			Run("click Select1");
 			Assert.StartsWith("<color=#cff>テスト</color>はおおごえでさけんだ！", Shown);
@@ -152,6 +153,7 @@ public class BattleTests : Fresh
 		bool fell = false;
 		for (int seed = 0; !fell; seed++) {
 			Random.InitState(seed);
+			DungeonPlayerModel.Delete();
 			Enter(1, 1, 0, 0, "monster:1:5");
 			Run("click Select1");
 			Match hit = Regex.Match(Shown, "<color=#f80>(\\d+)</color>のダメージをあたえた！");
