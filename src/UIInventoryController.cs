@@ -60,18 +60,19 @@ public class UIInventoryController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The held item at index, or null for a place past the list.
+	/// The held item at index and its model, or null for a place past the list.
 	/// </summary>
-	private UserItemModel getUserItem(int index) {
+	private ItemModel getItem(int index, out UserItemModel userItem) {
 		List<UserItemModel> items = dungeonController.dungeonPlayer.GetItems();
-		return index < items.Count ? items[index] : null;
+		userItem = index < items.Count ? items[index] : null;
+		return userItem == null ? null : ItemModel.Create(userItem.itemId);
 	}
 
 	// UIInventoryController/List/Use/Button
 	public void OnUse(int index) {
 		DungeonPlayerModel player = dungeonController.dungeonPlayer;
-		UserItemModel userItem = getUserItem(index);
-		ItemModel item = userItem == null ? null : ItemModel.Create(userItem.itemId);
+		UserItemModel userItem;
+		ItemModel item = getItem(index, out userItem);
 		if (item == null || !item.CanUse()) {
 			return;
 		}
@@ -96,8 +97,8 @@ public class UIInventoryController : MonoBehaviour {
 	// UIInventoryController/List/Equip/Button: 装備中なら外す
 	public void OnEquip(int index) {
 		DungeonPlayerModel player = dungeonController.dungeonPlayer;
-		UserItemModel userItem = getUserItem(index);
-		ItemModel item = userItem == null ? null : ItemModel.Create(userItem.itemId);
+		UserItemModel userItem;
+		ItemModel item = getItem(index, out userItem);
 		if (item == null || !item.CanEquip()) {
 			return;
 		}
@@ -115,8 +116,8 @@ public class UIInventoryController : MonoBehaviour {
 	// UIInventoryController/List/Trash/Button: 装備中は捨てない
 	public void OnTrash(int index) {
 		DungeonPlayerModel player = dungeonController.dungeonPlayer;
-		UserItemModel userItem = getUserItem(index);
-		ItemModel item = userItem == null ? null : ItemModel.Create(userItem.itemId);
+		UserItemModel userItem;
+		ItemModel item = getItem(index, out userItem);
 		if (item == null || !item.CanTrash() || !player.RemoveItem(userItem.itemId)) {
 			return;
 		}
