@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -41,10 +42,14 @@ public static class Host
 			break;
 		case "click":
 			Button button = Active<Button>().FirstOrDefault(b => b.gameObject.name == rest);
-			if (button == null || !button.interactable) {
+			if (button == null || !button.interactable || covered(button.gameObject)) {
 				answer = "no button to click: " + rest + "\n";
 			} else {
-				button.onClick.Invoke();
+				try {
+					button.onClick.Invoke();
+				} catch (Exception e) {
+					SceneRunner.Report(e);
+				}
 			}
 			break;
 		case "type":
@@ -65,25 +70,38 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Runs frames until nothing is pending and every coroutine has ended, or the screen has stayed the
-	/// same for a second while some wait longer (at most a minute).
+	/// Runs frames until a whole frame has run with nothing pending and every coroutine has ended, or the
+	/// screen has stayed the same for a second while some wait longer (at most a minute).
 	/// </summary>
 	static void settle()
 	{
 		string last = Screen();
 		float stable = 0f;
 		for (float end = Time.time + 60f; Time.time < end && !SceneRunner.quit; ) {
+			bool idle = !SceneRunner.busy;
 			SceneRunner.Frame();
 			string now = Screen();
 			stable = now == last ? stable + Time.deltaTime : 0f;
 			last = now;
-			if (!SceneRunner.busy && (SceneRunner.coroutines == 0 || 1f <= stable)) {
+			if (idle && !SceneRunner.busy && (SceneRunner.coroutines == 0 || 1f <= stable)) {
 				return;
 			}
 		}
 	}
 
-	static System.Collections.Generic.IEnumerable<T> Active<T>()
+	/// <summary>True when an open panel is drawn after o, in the hierarchy's order, and so lies over it.</summary>
+	static bool covered(GameObject o)
+	{
+		List<GameObject> order = SceneRunner.Objects.Where(r => r.transform.parent == null).SelectMany(drawn).ToList();
+		return order.Skip(order.IndexOf(o) + 1).Any(p => p.activeInHierarchy && p.GetComponent<Scenes.Panel>() != null);
+	}
+
+	static IEnumerable<GameObject> drawn(GameObject o)
+	{
+		return new[] { o }.Concat(o.transform.Cast<Transform>().SelectMany(t => drawn(t.gameObject)));
+	}
+
+	static IEnumerable<T> Active<T>()
 	{
 		return SceneRunner.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>());
 	}

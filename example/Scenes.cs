@@ -36,6 +36,19 @@ public static class Scenes
 		return Node(name, parent, active).AddComponent<T>();
 	}
 
+	/// <summary>Marks a full-screen panel: while it is open, it stops touches on what is drawn before it.</summary>
+	public class Panel : MonoBehaviour
+	{
+	}
+
+	/// <summary>A closed panel, drawn over what comes before it in the hierarchy.</summary>
+	static T Over<T>(string name, GameObject canvas) where T : Component
+	{
+		T panel = Add<T>(name, canvas, false);
+		panel.gameObject.AddComponent<Panel>();
+		return panel;
+	}
+
 	static Text Text(string name, GameObject parent, string text = "")
 	{
 		Text t = Add<Text>(name, parent);
@@ -69,9 +82,9 @@ public static class Scenes
 	/// <summary>The loading overlay and error dialog that every RootController uses.</summary>
 	static void Overlays(GameObject canvas, RootController root)
 	{
-		UILoadingController loading = Add<UILoadingController>("Loading", canvas, false);
+		UILoadingController loading = Over<UILoadingController>("Loading", canvas);
 		Text("LoadingText", loading.gameObject, "通信中...");
-		ErrorDialogController error = Add<ErrorDialogController>("ErrorDialog", canvas, false);
+		ErrorDialogController error = Over<ErrorDialogController>("ErrorDialog", canvas);
 		Image window = Add<Image>("ErrorWindow", error.gameObject);
 		Wire(error, ("window", window), ("title", Text("ErrorTitle", window.gameObject)),
 			("contents", Text("ErrorContents", window.gameObject)), ("okButton", Button("ErrorOK", window.gameObject, "OK", null)));
@@ -86,12 +99,12 @@ public static class Scenes
 		Button("StartButton", canvas, "はじめる", title.OnStart);
 		Button("AccountButton", canvas, "アカウント引き継ぎ", title.OnAccount);
 
-		UITermController term = Add<UITermController>("Term", canvas, false);
+		UITermController term = Over<UITermController>("Term", canvas);
 		Text("TermText", term.gameObject, "はじめる前に利用規約をお読みください。\n同意いただけたら、はじめましょう。");
 		Button("TermButton", term.gameObject, "利用規約", term.OnTerms);
 		Button("AgreeButton", term.gameObject, "同意してはじめる", term.OnAgree);
 
-		UIAccountController account = Add<UIAccountController>("Account", canvas, false);
+		UIAccountController account = Over<UIAccountController>("Account", canvas);
 		Wire(account, ("title", title), ("current", Text("AccountCurrent", account.gameObject)),
 			("targetId", Add<InputField>("AccountId", account.gameObject)),
 			("targetPassword", Add<InputField>("AccountPassword", account.gameObject)));
@@ -117,7 +130,7 @@ public static class Scenes
 	/// <summary>A closed dialog with a text and a close button.</summary>
 	static T Dialog<T>(string name, GameObject canvas, Action<T> close) where T : Component
 	{
-		T dialog = Add<T>(name, canvas, false);
+		T dialog = Over<T>(name, canvas);
 		Button(name + "Close", dialog.gameObject, "とじる", () => close(dialog));
 		return dialog;
 	}
@@ -189,29 +202,22 @@ public static class Scenes
 	{
 		GameObject canvas = Node("Canvas");
 		T dungeon = Add<T>("DungeonController");
-		UIHeaderController header = Add<UIHeaderController>("Header", canvas);
-		Text name = Text("Name", header.gameObject);
-		Text hp = Text("Hp", header.gameObject);
-		Text maxHp = Text("MaxHp", header.gameObject);
-		UIHeaderItemController headerItem = Add<UIHeaderItemController>("HeaderItem", header.gameObject);
-		Wire(headerItem, ("equip", Add<Image>("Equip", headerItem.gameObject)), ("full", Text("Full", headerItem.gameObject, "いっぱい")),
-			("button", Button("MenuButton", headerItem.gameObject, "メニュー", dungeon.OnMenu)));
 		Text contents = Text("Contents", canvas);
 		Text[] selects = Selects("Select", canvas, dungeon.OnSelect);
 		Image fade = Add<Image>("Fade", canvas);
 
-		DungeonBattleController battle = Add<DungeonBattleController>("Battle", canvas, false);
+		DungeonBattleController battle = Over<DungeonBattleController>("Battle", canvas);
 		Wire(battle, ("dungeonController", dungeon), ("field", battle.gameObject), ("contents", Text("BattleContents", battle.gameObject)),
 			("selects", Selects("BattleSelect", battle.gameObject, battle.Select)));
 
-		DungeonItemContoller item = Add<DungeonItemContoller>("Item", canvas, false);
+		DungeonItemContoller item = Over<DungeonItemContoller>("Item", canvas);
 		Image window = Add<Image>("ItemWindow", item.gameObject);
 		Wire(item, ("window", window), ("thumbnail", Add<Image>("ItemThumbnail", window.gameObject)),
 			("contents", Text("ItemContents", window.gameObject, "<color=#8f0>{$item}</color>をみつけた！\n{$message}\n\n{$name}「{$serif}！」")),
 			("type", Text("ItemType", window.gameObject)), ("next", Button("ItemNext", window.gameObject, "【つぎへ】", () => item.OnSelect(0))),
 			("dungeonController", dungeon), ("openTreasureBoxPrefab", Resources.Load<GameObject>("Prefabs/Event/OpenTreasureBox")));
 
-		UIDungeonMenuController menu = Add<UIDungeonMenuController>("Menu", canvas, false);
+		UIDungeonMenuController menu = Over<UIDungeonMenuController>("Menu", canvas);
 		UICharacterDetailController chara = Add<UICharacterDetailController>("CharacterDetail", menu.gameObject);
 		Wire(chara, ("status", Text("DetailStatus", chara.gameObject)), ("attacks", Text("DetailAttacks", chara.gameObject)));
 		UIInventoryController inventory = Add<UIInventoryController>("Inventory", menu.gameObject);
@@ -222,13 +228,22 @@ public static class Scenes
 		Button("Retire", option.gameObject, "リタイア", option.OnRetire);
 		Wire(menu, ("chara", chara), ("item", inventory), ("option", option));
 
-		UICommonDialogController dialog = Add<UICommonDialogController>("CommonDialog", canvas, false);
+		// The header lies over the menu, which its button opens and closes.
+		UIHeaderController header = Add<UIHeaderController>("Header", canvas);
+		Text name = Text("Name", header.gameObject);
+		Text hp = Text("Hp", header.gameObject);
+		Text maxHp = Text("MaxHp", header.gameObject);
+		UIHeaderItemController headerItem = Add<UIHeaderItemController>("HeaderItem", header.gameObject);
+		Wire(headerItem, ("equip", Add<Image>("Equip", headerItem.gameObject)), ("full", Text("Full", headerItem.gameObject, "いっぱい")),
+			("button", Button("MenuButton", headerItem.gameObject, "メニュー", dungeon.OnMenu)));
+
+		UICommonDialogController dialog = Over<UICommonDialogController>("CommonDialog", canvas);
 		Image dialogWindow = Add<Image>("CommonWindow", dialog.gameObject);
 		Wire(dialog, ("window", dialogWindow), ("contents", Text("CommonContents", dialogWindow.gameObject)),
 			("closeButton", Button("CommonClose", dialogWindow.gameObject, "とじる", dialog.OnClose)));
 		Wire(inventory, ("list", Text("InventoryList", inventory.gameObject)), ("capacity", Text("InventoryCapacity", inventory.gameObject)), ("dialog", dialog));
 
-		UIQuestClearController clear = Add<UIQuestClearController>("QuestClear", canvas, false);
+		UIQuestClearController clear = Over<UIQuestClearController>("QuestClear", canvas);
 		Wire(clear, ("title", Text("ClearTitle", clear.gameObject)), ("contents", Text("ClearContents", clear.gameObject)));
 		Button("ClearNext", clear.gameObject, "つぎへ", clear.OnNext);
 
