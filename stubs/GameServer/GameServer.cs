@@ -34,7 +34,7 @@ namespace GameServer
 				"3 3 6 2 event:2 event:3 event:8 item:1 monster:1 event:4 event:1 event:5 event:6",
 				"2 2 2 1 event:7 event:9 event:1 item:4" } },
 			new Quest { id = 2, name_jp = "魔物の巣", name_en = "Monster Nest", difficult = 2, story = 2, floors = new[] {
-				"3 2 0 5 event:1 monster:3 item:5 monster:4 item:0 event:9" } },
+				"6 1 0 5 event:1 monster:3 item:5 monster:2 monster:4 event:9" } },
 			new Quest { id = 3, name_jp = "試練の塔", name_en = "Tower of Trial", difficult = 3, story = 0, floors = new[] {
 				"2 1 0 1 event:10 event:9" } },
 		};
