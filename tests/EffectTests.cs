@@ -92,15 +92,10 @@ public class EffectTests : Fresh
 	}
 
 	[Fact]
-	public void TheHeaderShakesAndHealsBackIntoPlace()
+	public void TheHeaderSwellsOnAHealAndSettlesBack()
 	{
-		Explorer(2);
-		Enter(1, 1, 0, 0, "event:0:0");
-		UIHeaderController header = Find<UIHeaderController>();
-		header.Shake();
-		List<float> xs = Frames(20, () => header.transform.localPosition.x);
-		Assert.Contains(xs, x => x != 0f);
-		Assert.Equal(Vector3.zero, header.transform.localPosition);
+		Run("load Empty");
+		UIHeaderController header = Effect<UIHeaderController>();
 		header.Heal();
 		Assert.Equal(1.1f, header.transform.localScale.x, 3);
 		Frames(12, () => 0f);

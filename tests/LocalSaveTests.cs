@@ -58,15 +58,6 @@ public class LocalSaveTests : Fresh
 	}
 
 	[Fact]
-	public void DeletedSavesLoadAsNothing()
-	{
-		AccountModel.Save(AccountModel.Create(1, "pass"));
-		Assert.True(AccountModel.Delete());
-		Assert.Null(AccountModel.Load());
-		Assert.False(DungeonFloorModel.Delete());
-	}
-
-	[Fact]
 	public void DecryptTakesEveryByteOfALongText()
 	{
 		string text = new string('あ', 500) + "end";

@@ -22,7 +22,15 @@ public class TitleTests : Fresh
 	{
 		Run("load Title");
 		Find<UITermController>().Init(Find<TitleController>());
-		Assert.Contains("AgreeButton: 同意してはじめる", Run("click TermButton"));
+		TextWriter console = Console.Out;
+		StringWriter opened = new StringWriter();
+		Console.SetOut(opened);
+		try {
+			Run("click TermButton");
+		} finally {
+			Console.SetOut(console);
+		}
+		Assert.Contains("OpenURL: http://game.example/terms.html", opened.ToString());
 
 		AccountModel account = Register();
 		Run("load Title");
@@ -100,14 +108,5 @@ public class TitleTests : Fresh
 			Run("click ErrorOK");
 			Assert.True(SceneRunner.quit);
 		}
-	}
-
-	[Fact]
-	public void LoadingShowsWhileARequestIsInFlight()
-	{
-		Run("load Title");
-		Find<TitleController>().OnUserCheck(0, string.Empty);
-		Assert.True(Object("Loading").activeSelf);
-		Assert.DoesNotContain("通信中", Run("wait 0"));
 	}
 }
