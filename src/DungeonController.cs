@@ -49,6 +49,7 @@ public class DungeonController : RootController
 	private ScenarioModel currentScenario;
 
 	protected int nextLoadPage = -1;
+	private int runCount = 0;
 
 	private List<EventObject> keepEvents = new List<EventObject>();
 
@@ -228,7 +229,7 @@ public class DungeonController : RootController
 				eventController.transform.localPosition = new Vector3 (0, 0, 0);
 			}
 			// eventController can be null here when even the fallback prefab fails to load.
-			MonsterEventController monster = eventController.GetComponent<MonsterEventController>();
+			MonsterEventController monster = eventController != null ? eventController.GetComponent<MonsterEventController>() : null;
 			if (monster != null && dungeonFloor.GetCurrentRoomModel ().type == RoomType.MONSTER) {
 				int monsterId = dungeonFloor.GetCurrentRoomModel ().param;
 				// This local hides the player field and holds the monster data only to take its
@@ -278,6 +279,7 @@ public class DungeonController : RootController
 	/// </summary>
 	private IEnumerator Run(bool isInit)
 	{
+		int run = ++runCount;
 		string tmp = this.contents.text;
 		contents.text = string.Empty;
 
@@ -329,10 +331,11 @@ public class DungeonController : RootController
 
 		// 本文を表示しきった後の処理
 		contents.text = tmp;
-		// Boot events run only after the text is fully shown; they may load another page.
+		// Boot events run only after the text is fully shown; they may load another page, whose own
+		// Run then enables its choices, so this one stops.
 		doEvents (currentScenario.bootEvents);
 
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < 3 && run == runCount; i++) {
 			if (selects [i].text != string.Empty) {
 				selects [i].text = selects [i].text.Replace("{$battle.option}", getBattleOption(dungeonFloor.GetCurrentRoomModel ().rand));
 				selects [i].enabled = true;

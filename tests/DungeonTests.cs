@@ -44,6 +44,15 @@ public class DungeonTests : Fresh
 		Assert.Contains("Contents: 入口に戻ってきた。", Run("click Select1"));
 		Assert.Contains("Contents: がらんとした部屋だ。", Run("click Select0"));
 		Assert.Contains("Contents: がらんとした部屋だ。", Run("click Select2"));
+
+		// A boot event that goes on to the next event leaves the choices to that event's reveal.
+		Assert.Contains("Contents: 奥へつづく道だ。\nSelect0: 【戻る】", Enter(1, 1, 0, 0, "event:90:0"));
+		DungeonFloorModel.Delete();
+		SceneRunner.Load("Dungeon");
+		while (!Object("Contents").GetComponent<Text>().text.StartsWith("奥")) {
+			SceneRunner.Frame();
+		}
+		Assert.False(Enabled("Select0"));
 	}
 
 	[Fact]
