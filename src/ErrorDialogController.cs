@@ -38,6 +38,8 @@ public class ErrorDialogController : Controller
 
 	public void Init(string contentsStr)
 	{
+		// A plain error only hides, whatever the dialog showed before.
+		this.type = ResponseType.FAIL;
 		Init ("＊エラー＊", contentsStr);
 	}
 
