@@ -60,13 +60,21 @@ public class TweetController : MonoBehaviour {
 					tweets.Add(tweet);
 				}
 				
-				setTweet();
+				if (0 < tweets.Count) {
+					setTweet();
+					return;
+				}
 			}
+			// 時間をおいてまた引く
+			isAvailable = true;
+			lastUpdate = Time.time;
 			
 		});
 		conn.SetOnFailedCallback(delegate(string error) {
 			
-			// とりあえずなにもしない
+			// 時間をおいてまた引く
+			isAvailable = true;
+			lastUpdate = Time.time;
 			
 		});
 		
