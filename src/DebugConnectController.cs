@@ -11,9 +11,7 @@ public class DebugConnectController : MonoBehaviour {
 		HttpConnection connection = new HttpConnection();
 		connection.SetOnSuccessCallback((string contents) => {
 			Debug.Log("DebugConnectController.OnQuestList.contents:" + contents);
-			// Only response code 0 counts as success.
-			int code = (int)ResponseModel.Parse(contents);
-			if (code == 0) {
+			if (ResponseModel.Parse(contents) == ResponseType.OK) {
 				JSONObject json = new JSONObject(contents);
 				List<QuestListResponseModel> ret = QuestListResponseModel.Get(json.GetField("quest.list"));
 			}
@@ -42,8 +40,7 @@ public class DebugConnectController : MonoBehaviour {
 		HttpConnection connection = new HttpConnection();
 		connection.SetOnSuccessCallback((string contents) => {
 			Debug.Log("DebugConnectController.OnDungeonEnd.contents:" + contents);
-			int code = (int)ResponseModel.Parse(contents);
-			if (code == 0) {
+			if (ResponseModel.Parse(contents) == ResponseType.OK) {
 				Debug.Log("OK");
 			}
 		});
