@@ -232,10 +232,8 @@ public class DungeonController : RootController
 			MonsterEventController monster = eventController != null ? eventController.GetComponent<MonsterEventController>() : null;
 			if (monster != null && dungeonFloor.GetCurrentRoomModel ().type == RoomType.MONSTER) {
 				int monsterId = dungeonFloor.GetCurrentRoomModel ().param;
-				// This local hides the player field and holds the monster data only to take its
-				// thumbnail.
-				CharacterObject player = Resources.Load<CharacterObject> ("Monster/" + monsterId);
-				monster.SetSprite(player.thumbnail);
+				CharacterObject monsterObject = Resources.Load<CharacterObject> ("Monster/" + monsterId);
+				monster.SetSprite(monsterObject.thumbnail);
 			}
 		}
 
@@ -427,14 +425,12 @@ public class DungeonController : RootController
 
 	public void UpdateHp()
 	{
-		DungeonPlayerModel tmpPlayer = dungeonPlayer;
-
-		hp.text = tmpPlayer.GetLife ().ToString ();
-		maxHp.text = tmpPlayer.GetMaxLife () .ToString ();
+		hp.text = dungeonPlayer.GetLife ().ToString ();
+		maxHp.text = dungeonPlayer.GetMaxLife () .ToString ();
 
 		// At zero or less life the item header is locked; the next doEvent then ends the quest as
 		// failed.
-		if (tmpPlayer.GetLife () <= 0) {
+		if (dungeonPlayer.GetLife () <= 0) {
 			headerItem.SetEnabled(false);
 		}
 	}
@@ -501,16 +497,12 @@ public class DungeonController : RootController
 			loadPage (false);
 			break;
 		case EventType.DamageHp:
-			DungeonPlayerModel tmpPlayer = dungeonPlayer;
-			tmpPlayer.SetLife (tmpPlayer.GetLife () - Converter.ToInt (param));
-			dungeonPlayer = tmpPlayer;
+			dungeonPlayer.SetLife (dungeonPlayer.GetLife () - Converter.ToInt (param));
 			UpdateHp ();
 			header.Shake();
 			break;
 		case EventType.HealHp:
-			DungeonPlayerModel tmpPlayer2 = dungeonPlayer;
-			tmpPlayer2.SetLife (tmpPlayer2.GetLife () + Converter.ToInt (param));
-			dungeonPlayer = tmpPlayer2;
+			dungeonPlayer.SetLife (dungeonPlayer.GetLife () + Converter.ToInt (param));
 			UpdateHp ();
 			header.Heal();
 			break;
@@ -538,8 +530,7 @@ public class DungeonController : RootController
 			dungeonFloor.SwitchOn(param);
 			break;
 		case EventType.Done:
-			DungeonFloorModel floor = dungeonFloor;
-			floor.SetIsReachRoom(true);
+			dungeonFloor.SetIsReachRoom(true);
 			break;
 		case EventType.GetItem:
 		case EventType.GetItemImmediate:
