@@ -177,9 +177,9 @@ public class DungeonPlayerModel {
             this.setItemEffect(e);
         }
     }
-    private void setItemEffect(ItemEvent itemEvents) {
-        int param = Converter.ToInt(itemEvents.param);
-        switch (itemEvents.type) {
+    private void setItemEffect(ItemEvent itemEvent) {
+        int param = Converter.ToInt(itemEvent.param);
+        switch (itemEvent.type) {
             case ItemEventType.Heal:
                 this.SetLife(this.life + param);
                 break;
@@ -305,8 +305,8 @@ public class DungeonPlayerModel {
     public void Debug() {
         UnityEngine.Debug.Log(this.ToJson());
     }
-    public static bool Save(DungeonPlayerModel account) {
-        string contents = CryptUtil.Encrypt(account.ToJson());
+    public static bool Save(DungeonPlayerModel model) {
+        string contents = CryptUtil.Encrypt(model.ToJson());
         return LocalDataUtil.Save(DUNGEON_PLAYER_KEY, contents);
     }
     public static DungeonPlayerModel Load() {

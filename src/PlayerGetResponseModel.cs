@@ -53,8 +53,8 @@ public class PlayerGetResponseModel {
         UnityEngine.Debug.Log(this.ToJson());
     }
     #region Local Data
-    public static bool Save(PlayerGetResponseModel account) {
-        string contents = CryptUtil.Encrypt(account.ToJson());
+    public static bool Save(PlayerGetResponseModel model) {
+        string contents = CryptUtil.Encrypt(model.ToJson());
         return LocalDataUtil.Save(LOCAL_KEY, contents);
     }
     public static PlayerGetResponseModel Load() {
