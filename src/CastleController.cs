@@ -35,7 +35,7 @@ public class CastleController : Controller
 		next.interactable = false;
 		storyObject = StoryObject.Load(story);
 		// 初期値
-		GameObject eventObject = Instantiate(storyObject.eventObject) as GameObject;
+		GameObject eventObject = Instantiate(storyObject.eventObject);
 		// Setting parent keeps world position, so localPosition is reset to place it at the events
 		// origin.
 		eventObject.transform.parent = events.transform;

@@ -30,7 +30,7 @@ public class CharacterObject : ScriptableObject {
 			classId = model.classId;
 		}
 		string classPath = "Ally/" + classId;
-		CharacterObject chara = GameObject.Instantiate(Resources.Load<CharacterObject>(classPath)) as CharacterObject;
+		CharacterObject chara = GameObject.Instantiate(Resources.Load<CharacterObject>(classPath));
 
 		chara.name = model.playerName;
 		chara.thumbnail = ImageLoader.LoadCharacter(model.thumbnail);
@@ -46,11 +46,11 @@ public class CharacterObject : ScriptableObject {
 		if (chara == null) {
 			chara = Resources.Load<CharacterObject>("Monster/_default");
 		}
-		return GameObject.Instantiate(chara) as CharacterObject;
+		return GameObject.Instantiate(chara);
 	}
 
 	public static CharacterObject CreatePlayerMock() {
-		CharacterObject chara = GameObject.Instantiate(Resources.Load<CharacterObject>("Ally/0")) as CharacterObject;
+		CharacterObject chara = GameObject.Instantiate(Resources.Load<CharacterObject>("Ally/0"));
 		return chara;
 	}
 

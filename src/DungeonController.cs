@@ -684,7 +684,7 @@ public class DungeonController : RootController
 			GameObject.Destroy(child.gameObject);
 		}
 		if (currentScenario.eventPrefab != null) {
-			GameObject g = GameObject.Instantiate(go) as GameObject;
+			GameObject g = GameObject.Instantiate(go);
 			g.transform.parent = eventObject.transform;
 			g.transform.localPosition = new Vector3 (0, 0, 0);
 		}

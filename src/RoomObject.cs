@@ -14,16 +14,16 @@ public class RoomObject : ScriptableObject
 			room = Resources.Load<RoomObject>("Scenario/tmp/0");
 		}
 		// A clone is returned, so callers can edit events without touching the loaded asset.
-		return GameObject.Instantiate(room) as RoomObject;
+		return GameObject.Instantiate(room);
 	}
 	
 	public static RoomObject CreateMonster() {
 		RoomObject room = Resources.Load<RoomObject>("Scenario/_monster");
-		return GameObject.Instantiate(room) as RoomObject;
+		return GameObject.Instantiate(room);
 	}
 	
 	public static RoomObject CreateItem() {
 		RoomObject room = Resources.Load<RoomObject>("Scenario/_item");
-		return GameObject.Instantiate(room) as RoomObject;
+		return GameObject.Instantiate(room);
 	}
 }
