@@ -100,7 +100,6 @@ public class CastleController : Controller
 		}
 		// The full page replaces the partial text, dropping the temporary closing tag.
 		contents.text = tmp;
-		contents.text = storyObject.story[index];
 		next.interactable = true;
 		yield return null;
 	}
@@ -108,7 +107,7 @@ public class CastleController : Controller
 	private IEnumerator Fade() {
 		fade.enabled = true;
 		// Ten steps take alpha from 0 to 0.9; it is then set fully opaque before Town loads.
-		for (int i=0; i<10.0f; ++i) {
+		for (int i=0; i<10; ++i) {
 			fade.color = new Color(0, 0, 0, 0.1f * i);
 			yield return new WaitForFixedUpdate();
 		}
